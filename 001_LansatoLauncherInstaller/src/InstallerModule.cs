@@ -1,0 +1,25 @@
+using Lansato.Launcher.Installer.Views;
+using Prism.Ioc;
+using Prism.Modularity;
+using Prism.Regions;
+using System;
+
+namespace Lansato.Launcher.Installer
+{
+	public sealed partial class InstallerModule : IModule
+	{
+		private readonly IRegionManager _regionManager;
+
+		public InstallerModule(IRegionManager regionManager)
+		{
+			_regionManager = regionManager ?? throw new ArgumentNullException(nameof(regionManager));
+		}
+
+		public void OnInitialized(IContainerProvider containerProvider)
+		{
+			// Region names must match the RegionName values in MainShell.xaml.
+			_regionManager.RegisterViewWithRegion("infocontent", () => containerProvider.Resolve<InfoContentView>());
+			_regionManager.RegisterViewWithRegion("maincontent", () => containerProvider.Resolve<MainContentView>());
+		}
+	}
+}

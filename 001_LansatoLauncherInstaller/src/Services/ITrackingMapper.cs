@@ -1,0 +1,10 @@
+namespace Lansato.Launcher.Installer.Services
+{
+    public interface ITrackingMapper
+    {
+        /// <summary>
+        /// Returns void, so callers cannot await or observe completion.
+        /// </summary>
+        void Start();
+    }
+}
