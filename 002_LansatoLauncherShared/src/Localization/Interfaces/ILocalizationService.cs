@@ -1,0 +1,7 @@
+namespace Lansato.Launcher.Shared.Localization.Interfaces
+{
+    public interface ILocalizationService
+    {
+        void UpdateLanguageByRegion(string region, string cultureName);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Lansato.Launcher.Shared.Logging.Interfaces
+{
+    public interface ILoggerFactory
+    {
+        NLog.ILogger GetCurrentClassLogger<T>();
+    }
+}

@@ -1,0 +1,7 @@
+namespace Lansato.Launcher.Shared.Services.Interfaces
+{
+    public interface ILauncherIdGenerator
+    {
+        string GenegateNewId();
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Lansato.Launcher.Shared.Services.Interfaces
+{
+    public interface ITimeProvider
+    {
+        DateTime UtcNow { get; }
+    }
+}

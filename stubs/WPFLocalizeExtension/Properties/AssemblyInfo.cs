@@ -1,0 +1,4 @@
+using System.Windows.Markup;
+
+[assembly: XmlnsDefinition("http://wpflocalizeextension.codeplex.com", "WPFLocalizeExtension.Extensions")]
+[assembly: XmlnsPrefix("http://wpflocalizeextension.codeplex.com", "lex")]
