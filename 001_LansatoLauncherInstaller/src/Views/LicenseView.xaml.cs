@@ -1,3 +1,4 @@
+using System;
 using System.Windows.Controls;
 using Lansato.Launcher.Installer.Helpers;
 using Lansato.Launcher.Installer.ViewModels;
@@ -18,6 +19,14 @@ namespace Lansato.Launcher.Installer.Views
 				IsWebBrowserContextMenuEnabled = false,
 				ScriptErrorsSuppressed = true
 			};
+			// Navigates when first shown (the Url is set after construction), and again if shown before it loaded.
+			Loaded += (s, e) =>
+			{
+				if (!ViewModel.IsLoadCompleted)
+					wb.Navigate(ViewModel.Url);
+			};
+			// ReactiveUI commands are cold: the command runs only once subscribed.
+			wb.LoadCompleted += (s, e) => ViewModel.LoadCompletedCommand.Execute().Subscribe();
 		}
 
 		public LicenseViewModel ViewModel
