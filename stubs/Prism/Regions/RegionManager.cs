@@ -14,7 +14,7 @@ namespace Prism.Regions
     public class RegionManager : IRegionManager
     {
         private static readonly Dictionary<string, Func<object>> _views = new Dictionary<string, Func<object>>();
-        private static readonly Dictionary<string, ContentControl> _regions = new Dictionary<string, ContentControl>();
+        private static readonly Dictionary<string, DependencyObject> _regions = new Dictionary<string, DependencyObject>();
 
         public static readonly DependencyProperty RegionNameProperty = DependencyProperty.RegisterAttached(
             "RegionName", typeof(string), typeof(RegionManager), new PropertyMetadata(null, OnRegionNameChanged));
@@ -27,17 +27,25 @@ namespace Prism.Regions
         {
             _views[regionName] = getContentDelegate;
             if (_regions.TryGetValue(regionName, out var control))
-                control.Content = getContentDelegate();
+                Fill(control, getContentDelegate);
             return this;
         }
 
         private static void OnRegionNameChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            if (!(d is ContentControl control) || !(e.NewValue is string name))
+            if (!(e.NewValue is string name))
                 return;
-            _regions[name] = control;
+            _regions[name] = d;
             if (_views.TryGetValue(name, out var view))
-                control.Content = view();
+                Fill(d, view);
+        }
+
+        /// <summary>
+        /// Kept apart so that registering a view touches no WPF control type until a region exists.
+        /// </summary>
+        private static void Fill(DependencyObject region, Func<object> view)
+        {
+            ((ContentControl)region).Content = view();
         }
     }
 }
