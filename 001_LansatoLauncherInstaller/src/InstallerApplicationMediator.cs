@@ -56,7 +56,7 @@ namespace Lansato.Launcher.Installer
 			{
 				// Silent installs start straight away without user interaction; the task is not
 				// awaited.
-				_installerService.StartAsync(true);
+				_installerService.StartAsync(true, null);
 			}
 		}
 	}

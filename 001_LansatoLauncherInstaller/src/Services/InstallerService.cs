@@ -9,7 +9,6 @@ using Lansato.Launcher.Installer.Events;
 using Lansato.Launcher.Installer.Framework.Interfaces;
 using Lansato.Launcher.Installer.Models;
 using Lansato.Launcher.Installer.Services.Interfaces;
-using Lansato.Launcher.Installer.Views.Main;
 using Lansato.Launcher.Shared.Extensions;
 using Lansato.Launcher.Shared.Infrastructure.Internet;
 using Lansato.Launcher.Shared.Localization.Helpers;

@@ -1,13 +1,8 @@
 using System;
 using System.Threading.Tasks;
-using Lansato.Launcher.Installer.Factories;
 using Lansato.Launcher.Installer.Services.Interfaces;
 using Lansato.Launcher.Installer.ViewModels;
-using Lansato.Launcher.Installer.Views.Setup;
-using Lansato.Launcher.Installer.Views.Setup.GameSetup;
-using Lansato.Launcher.Installer.Views.Setup.LauncherSetup;
 using Lansato.Launcher.Shared.Services.Interfaces;
-using Lansato.Launcher.Shared.Services.Signing.Interfaces;
 
 namespace Lansato.Launcher.Installer.Services
 {

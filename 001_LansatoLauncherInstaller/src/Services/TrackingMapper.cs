@@ -6,7 +6,6 @@ using Lansato.Launcher.Shared.Tracking.Interfaces;
 using Lansato.Launcher.Shared.Tracking.Models;
 using Lansato.Launcher.Shared.Tracking.Models.Application;
 using Lansato.Launcher.Shared.Tracking.Models.Installation;
-using Lansato.Launcher.Shared.Tracking.Models.NextStep;
 using ReactiveUI;
 
 namespace Lansato.Launcher.Installer.Services

@@ -260,9 +260,9 @@ namespace Lansato.Launcher.Installer.ViewModels
 
         private Task Setup()
         {
-            // acceptLicense is always passed as true, because the command cannot run until the
+            // The launcher is always started once installed; the command cannot run until the
             // licence is accepted.
-            return _installerService.StartAsync(CreateShortcut, SelectedGameFolder, acceptLicense: true);
+            return _installerService.StartAsync(CreateShortcut, SelectedGameFolder, launchAfterInstall: true);
         }
     }
 }

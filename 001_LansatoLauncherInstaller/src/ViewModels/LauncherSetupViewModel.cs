@@ -92,9 +92,9 @@ namespace Lansato.Launcher.Installer.ViewModels
 
         private Task Setup()
         {
-            // No install folder is passed to the installer service for the launcher; acceptLicense
-            // is always true because the command is gated on acceptance.
-            return _installerService.StartAsync(this.CreateShortcut, null, acceptLicense: true );
+            // No install folder is passed to the installer service for the launcher, which is
+            // always started once installed.
+            return _installerService.StartAsync(this.CreateShortcut, null, launchAfterInstall: true );
         }        
     }
 }

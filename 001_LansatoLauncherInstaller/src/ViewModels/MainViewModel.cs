@@ -85,7 +85,7 @@ namespace Lansato.Launcher.Installer.ViewModels
         {
             get => _description;
             // Text is formatted on every set, including restores.
-            set => this.RaiseAndSetIfChanged(ref _description, value.FormatGameText());
+            set => this.RaiseAndSetIfChanged(ref _description, TypographyHelper.FormatGameText(value));
         }
 
         public string GameKey

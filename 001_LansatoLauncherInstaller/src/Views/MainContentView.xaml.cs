@@ -1,3 +1,4 @@
+using System;
 using System.Windows.Controls;
 using Lansato.Launcher.Installer.ViewModels;
 using Unity;
@@ -23,7 +24,7 @@ namespace Lansato.Launcher.Installer.Views
 			set
 			{
 				DataContext = value;
-				value.LoadCommand.Execute();
+				value.LoadCommand.Execute().Subscribe();
 			}
 		}
 	}
