@@ -48,7 +48,7 @@ namespace Lansato.Launcher.Installer.ViewModels
                .Select(v => !v.Progress.HasValue)
                .DistinctUntilChanged()
                .ObserveOnDispatcher()
-               .ToProperty(this, v => v.IsIndeterminate, true);
+               .ToProperty(this, v => v.IsIndeterminate, initialValue: true);
 
             // Events without a value are dropped here, so the last known percentage stays while
             // indeterminate.
