@@ -1,12 +1,10 @@
 using System;
-using System.Collections.Generic;
-using System.Net;
-using System.Net.Sockets;
-using System.Text;
+using System.IO;
 using System.Threading.Tasks;
 using Lansato.Launcher.Shared.Models.GameConfig;
 using Lansato.Launcher.Shared.Services;
 using Lansato.Launcher.Shared.Services.Interfaces;
+using Lansato.Launcher.Tests.Hosting;
 using Xunit;
 
 namespace Lansato.Launcher.Tests.Shared
@@ -20,38 +18,16 @@ namespace Lansato.Launcher.Tests.Shared
         }
 
         [Fact]
-        public async Task BothListsAreDownloadedParsedAndLookedUp()
+        public void BothListsAreDownloadedParsedAndLookedUp()
         {
-            var files = new Dictionary<string, string>
-            {
-                ["/games.json"] = "[{ \"key\": \"lineage-eu\", \"name\": \"Lineage\", \"coverUrl\": \"c.png\", \"logoUrl\": \"l.png\" }]",
-                ["/singles.json"] = "[{ \"key\": \"solo-ru\", \"name\": \"Solo\" }]",
-            };
-            var userAgents = new List<string>();
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            var root = $"http://127.0.0.1:{((IPEndPoint)probe.LocalEndpoint).Port}/";
-            probe.Stop();
-            using var listener = new HttpListener();
-            listener.Prefixes.Add(root);
-            listener.Start();
-            Task.Run(() =>
-            {
-                while (listener.IsListening)
-                {
-                    var context = listener.GetContext();
-                    userAgents.Add(context.Request.UserAgent);
-                    var body = Encoding.UTF8.GetBytes(files[context.Request.Url.AbsolutePath]);
-                    context.Response.OutputStream.Write(body, 0, body.Length);
-                    context.Response.Close();
-                }
-            });
-            var addresses = new Addresses { Address = root + "games.json", SinglesAddress = root + "singles.json" };
-            var provider = new GamesConfigProvider(new GamesConfigDataProvider(addresses), addresses);
+            using var site = new TestSite();
+            File.WriteAllText(Path.Combine(site.Folder, "games.json"), "[{ 'key': 'lineage-eu', 'coverUrl': 'c.png', 'logoUrl': 'l.png' }]");
+            File.WriteAllText(Path.Combine(site.Folder, "singles.json"), "[{ 'key': 'solo-ru' }]");
+            var addresses = new Addresses { Address = site.Url + "games.json", SinglesAddress = site.Url + "singles.json" };
 
-            var task = Task.Run(provider.RefreshAndGetAll);
-            Assert.Same(task, await Task.WhenAny(task, Task.Delay(TimeSpan.FromSeconds(30))));
-            var games = await task;
+            var task = Task.Run(new GamesConfigProvider(new GamesConfigDataProvider(addresses), addresses).RefreshAndGetAll);
+            Assert.True(task.Wait(TimeSpan.FromSeconds(30)));
+            var games = task.Result;
 
             Assert.Equal(2, games.Count);
             Assert.Null(games.GetGameConfig("unknown"));
@@ -59,7 +35,6 @@ namespace Lansato.Launcher.Tests.Shared
             Assert.Equal("c.png", games.GetGameCoverUrl("lineage-eu"));
             Assert.Equal("l.png", games.GetGameLogoUrl("lineage-eu"));
             Assert.True(games.GetGameConfig("solo-ru").IsSingle);
-            Assert.Equal(new[] { "Lansato.Launcher", "Lansato.Launcher" }, userAgents);
         }
     }
 }

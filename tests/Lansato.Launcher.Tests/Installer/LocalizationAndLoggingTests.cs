@@ -1,0 +1,55 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Threading;
+using Lansato.Launcher.Installer.Services;
+using Lansato.Launcher.Shared.Localization;
+using Lansato.Launcher.Shared.Localization.Helpers;
+using Lansato.Launcher.Shared.Localization.Interfaces;
+using Lansato.Launcher.Shared.Logging.Interfaces;
+using WPFLocalizeExtension.Engine;
+using Xunit;
+
+namespace Lansato.Launcher.Tests.Installer
+{
+    public sealed class LocalizationAndLoggingTests : IDisposable
+    {
+        private readonly WPFLocalizeExtension.Providers.ILocalizationProvider _provider = LocalizeDictionary.GetDefaultProvider(null);
+        private readonly CultureInfo _uiCulture = Thread.CurrentThread.CurrentUICulture;
+
+        public void Dispose()
+        {
+            LocalizeDictionary.SetDefaultProvider(null, _provider);
+            LocalizationHelper.CurrentCulture = null;
+            Thread.CurrentThread.CurrentUICulture = _uiCulture;
+            CultureInfo.DefaultThreadCurrentUICulture = null;
+        }
+
+        [Theory]
+        [InlineData("ru", null, "4game устанавливает и обновляет ваши игры.")]
+        [InlineData("ru", "en", "4game installs and updates your games.")]
+        public void LocalizeAnswersInTheLanguageOfTheRegionOrCulture(string region, string cultureName, string expected)
+        {
+            var provider = new ResourceLocalizationProvider();
+            provider.LoadFromApplicationResources(typeof(InstallerConfiguration).Assembly);
+            LocalizeDictionary.SetDefaultProvider(null, provider);
+
+            InstallerContainer.Build().Resolve<ILocalizationService>().UpdateLanguageByRegion(region, cultureName);
+
+            Assert.Equal(expected, Localize.It("Install.DefaultDescription"));
+        }
+
+        [Fact]
+        public void LoggerWritesToTheLogPath()
+        {
+            var container = InstallerContainer.Build();
+            var line = Guid.NewGuid().ToString();
+
+            container.Resolve<ILoggerFactory>().GetCurrentClassLogger<LocalizationAndLoggingTests>().Trace(line);
+
+            var path = container.Resolve<ILoggerConfigurationProvider>().LogPath;
+            using var reader = new StreamReader(new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite));
+            Assert.Contains(line, reader.ReadToEnd());
+        }
+    }
+}
