@@ -52,6 +52,12 @@ namespace Lansato.Launcher.Installer.Services
 
         private void SendConnectionExistsEvent()
         {
+            // Both the wait and a later check may see the connection return; only the first tells.
+            if (_lastConnectionState == InternetConnectionState.Exists)
+            {
+                return;
+            }
+
             _lastConnectionState = InternetConnectionState.Exists;
             // The event flag means "connection lost", so false is sent when the connection exists.
             MessageBus.Current.SendMessage(new InternetConnectionStateEvent(false));

@@ -1,8 +1,11 @@
 using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Threading.Tasks;
 using Hosting;
 using Lansato.Launcher.Shared.Logging.Interfaces;
 
@@ -59,31 +62,42 @@ namespace Lansato.Launcher.Tests.Hosting
     }
 
     /// <summary>
-    /// Accepts one connection on a free 127.0.0.1 port, writes the reply, then holds it open in silence.
+    /// Accepts connections on a free 127.0.0.1 port; answers a request for a path in files with that text,
+    /// any other with the reply, then holds the connection open in silence.
     /// </summary>
     public sealed class StallingServer : IDisposable
     {
         private readonly TcpListener _listener = new TcpListener(IPAddress.Loopback, 0);
-        private TcpClient _client;
+        private readonly ConcurrentBag<TcpClient> _clients = new ConcurrentBag<TcpClient>();
 
         public string Url { get; }
 
-        public StallingServer(string reply)
+        public StallingServer(string reply, IDictionary<string, string> files = null)
         {
             _listener.Start();
             Url = $"http://127.0.0.1:{((IPEndPoint)_listener.LocalEndpoint).Port}/";
-            _listener.AcceptTcpClientAsync().ContinueWith(t =>
+            Task.Run(async () =>
             {
-                _client = t.Result;
-                var bytes = Encoding.ASCII.GetBytes(reply);
-                _client.GetStream().Write(bytes, 0, bytes.Length);
+                while (true)
+                {
+                    var client = await _listener.AcceptTcpClientAsync();
+                    _clients.Add(client);
+                    var path = new StreamReader(client.GetStream()).ReadLine()?.Split(' ')[1] ?? "";
+                    var bytes = Encoding.ASCII.GetBytes(files != null && files.TryGetValue(path, out var file)
+                        ? $"HTTP/1.1 200 OK\r\nContent-Length: {file.Length}\r\nConnection: close\r\n\r\n{file}"
+                        : reply);
+                    client.GetStream().Write(bytes, 0, bytes.Length);
+                }
             });
         }
 
         public void Dispose()
         {
             _listener.Stop();
-            _client?.Close();
+            foreach (var client in _clients)
+            {
+                client.Close();
+            }
         }
     }
 
