@@ -59,9 +59,7 @@ namespace Lansato.Launcher.Installer.Services
 
             if (config.IsGameInstaller)
             {
-                // The game folder is appended unquoted, so a path with spaces splits into several
-                // arguments.
-                return envСommand + "/g " + QuoteArgument(config.GameKey) + " /i " + gameInstallationFolder;
+                return envСommand + "/g " + QuoteArgument(config.GameKey) + " /i " + QuoteArgument(gameInstallationFolder);
             }
 
             return envСommand;
