@@ -1,30 +1,18 @@
 using System;
-using System.Globalization;
 using System.IO;
-using System.Threading;
 using Lansato.Launcher.Installer.Services;
 using Lansato.Launcher.Shared.Localization;
 using Lansato.Launcher.Shared.Localization.Helpers;
 using Lansato.Launcher.Shared.Localization.Interfaces;
 using Lansato.Launcher.Shared.Logging.Interfaces;
+using Lansato.Launcher.Tests.Shared;
 using WPFLocalizeExtension.Engine;
 using Xunit;
 
 namespace Lansato.Launcher.Tests.Installer
 {
-    public sealed class LocalizationAndLoggingTests : IDisposable
+    public sealed class LocalizationAndLoggingTests : RestoresLocalization
     {
-        private readonly WPFLocalizeExtension.Providers.ILocalizationProvider _provider = LocalizeDictionary.GetDefaultProvider(null);
-        private readonly CultureInfo _uiCulture = Thread.CurrentThread.CurrentUICulture;
-
-        public void Dispose()
-        {
-            LocalizeDictionary.SetDefaultProvider(null, _provider);
-            LocalizationHelper.CurrentCulture = null;
-            Thread.CurrentThread.CurrentUICulture = _uiCulture;
-            CultureInfo.DefaultThreadCurrentUICulture = null;
-        }
-
         [Theory]
         [InlineData("ru", null, "4game устанавливает и обновляет ваши игры.")]
         [InlineData("ru", "en", "4game installs and updates your games.")]

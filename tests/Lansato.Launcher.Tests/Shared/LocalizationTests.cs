@@ -9,19 +9,8 @@ using Xunit;
 
 namespace Lansato.Launcher.Tests.Shared
 {
-    public sealed class LocalizationTests : IDisposable
+    public sealed class LocalizationTests : RestoresLocalization
     {
-        private readonly WPFLocalizeExtension.Providers.ILocalizationProvider _provider = LocalizeDictionary.GetDefaultProvider(null);
-        private readonly CultureInfo _uiCulture = Thread.CurrentThread.CurrentUICulture;
-
-        public void Dispose()
-        {
-            LocalizeDictionary.SetDefaultProvider(null, _provider);
-            LocalizationHelper.CurrentCulture = null;
-            Thread.CurrentThread.CurrentUICulture = _uiCulture;
-            CultureInfo.DefaultThreadCurrentUICulture = null;
-        }
-
         [Fact]
         public void LocalizeFallsBackToEnglishThenToTheKey()
         {
