@@ -3,6 +3,7 @@ using System.IO;
 using Lansato.Launcher.Shared.Extensions;
 using Lansato.Launcher.Shared.Services;
 using Lansato.Launcher.Shared.Utils;
+using Lansato.Launcher.Tests.Hosting;
 using Xunit;
 
 namespace Lansato.Launcher.Tests.Shared
@@ -68,7 +69,7 @@ namespace Lansato.Launcher.Tests.Shared
         [Fact]
         public void FindExistingDirectoryInPathGivesTheNearestExistingFolder()
         {
-            var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
+            var folder = TestSite.NewTempFolder();
             try
             {
                 Assert.Equal(folder, FileSystemHelper.FindExistingDirectoryInPath(folder));
