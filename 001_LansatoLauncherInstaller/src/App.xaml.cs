@@ -1,4 +1,5 @@
 using System;
+using System.Reactive.Concurrency;
 using System.Reactive.Linq;
 using System.Threading;
 using System.Windows;
@@ -70,6 +71,11 @@ namespace Lansato.Launcher.Installer
 				// ShutdownEvent, ends the process.
 				ShutdownMode = ShutdownMode.OnExplicitShutdown;
 			}
+
+			// ReactiveUI.WPF, not served here, would make the dispatcher ReactiveUI's main-thread
+			// scheduler; without it commands raise CanExecuteChanged on pool threads, which WPF
+			// buttons cannot handle.
+			RxApp.MainThreadScheduler = new DispatcherScheduler(Dispatcher);
 
 			base.OnStartup(e);
 
