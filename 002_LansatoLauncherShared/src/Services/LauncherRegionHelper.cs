@@ -3,7 +3,7 @@ namespace Lansato.Launcher.Shared.Services
     public static class LauncherRegionHelper
     {
         /// <summary>
-        /// The part after the last "-" ("lineage-eu" gives "eu"); an empty string, never null, when there is none.
+        /// The part after the last "-" ("tanks-eu" gives "eu"); an empty string, never null, when there is none.
         /// </summary>
         public static string GetRegionByGameKey(string gameKey)
         {

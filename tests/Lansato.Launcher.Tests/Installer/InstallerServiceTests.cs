@@ -18,7 +18,7 @@ using Xunit;
 namespace Lansato.Launcher.Tests.Installer
 {
     /// <summary>
-    /// Installs into "Lansato/4game2.0" under a temp current folder (Program Files is "" under Mono).
+    /// Installs into the launcher's folder under "Lansato" in a temp current folder (Program Files is "" under Mono).
     /// </summary>
     public sealed class InstallerServiceTests : IDisposable
     {
@@ -44,9 +44,13 @@ namespace Lansato.Launcher.Tests.Installer
             Environment.CurrentDirectory = _directory;
             Directory.Delete(_folder, true);
             _site.Dispose();
-            Registry.CurrentUser.DeleteSubKeyTree(@"Software\Microsoft\Windows\CurrentVersion\Uninstall\4game2.0", false);
-            Registry.CurrentUser.DeleteSubKeyTree(@"Software\Lansato\4game2.0", false);
-            Registry.CurrentUser.DeleteSubKeyTree(@"Software\Classes\forgame", false);
+            // Only a completed installation has registered the launcher.
+            foreach (var data in Events<InstallationCompletedEvent>().Select(e => e.LauncherRegistrationData))
+            {
+                Registry.CurrentUser.DeleteSubKeyTree(@"Software\Microsoft\Windows\CurrentVersion\Uninstall\" + data.Key, false);
+                Registry.CurrentUser.DeleteSubKeyTree(@"Software\Lansato\" + data.Key, false);
+                Registry.CurrentUser.DeleteSubKeyTree(@"Software\Classes\" + data.UrlSchemeName, false);
+            }
         }
 
         private IDisposable Listen<T>() => MessageBus.Current.Listen<T>().Subscribe(e =>
@@ -87,18 +91,19 @@ namespace Lansato.Launcher.Tests.Installer
         [Fact]
         public async Task InstallExtractsTheRunnerRegistersTheLauncherAndCompletes()
         {
-            var gameFolder = Path.Combine(_folder, "Games", "Lineage 2");
+            var gameFolder = Path.Combine(_folder, "Games", "Tanks Online");
             await Bounded(NewService(_site.Url + "launcher/{region}").StartAsync(false, gameFolder));
 
             var completed = WaitFor<InstallationCompletedEvent>();
+            var data = completed.LauncherRegistrationData;
             Assert.Single(Events<InstallationStartedEvent>());
             Assert.Contains(Events<ProgressEvent>(), e => e.Progress == null);
             Assert.Empty(Events<InstallErrorEvent>());
-            Assert.Equal(("1.0.0", 4096L, gameFolder, true), (completed.LauncherRegistrationData.Version,
-                completed.LauncherRegistrationData.SizeBytes, completed.GameInstallationFolder, completed.LaunchAfterInstall));
-            Assert.StartsWith("MZ", File.ReadAllText(Path.Combine(_folder, "Lansato", "4game2.0", "Runner.exe")));
-            Assert.Equal(Path.Combine(_folder, "Games"), _container.Resolve<ILauncherInSystemRegistrator>().GetLauncherSoftwareInfo("4game2.0").LastGamesInstallDirectory);
-            using var uninstall = Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Windows\CurrentVersion\Uninstall\4game2.0");
+            Assert.Equal(("1.0.0", 4096L, gameFolder, true), (data.Version, data.SizeBytes, completed.GameInstallationFolder, completed.LaunchAfterInstall));
+            Assert.Equal(Path.Combine(_folder, "Lansato"), Path.GetDirectoryName(Path.GetFullPath(data.InstallationPath)));
+            Assert.StartsWith("MZ", File.ReadAllText(Path.Combine(data.InstallationPath, "Runner.exe")));
+            Assert.Equal(Path.Combine(_folder, "Games"), _container.Resolve<ILauncherInSystemRegistrator>().GetLauncherSoftwareInfo(data.Key).LastGamesInstallDirectory);
+            using var uninstall = Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Windows\CurrentVersion\Uninstall\" + data.Key);
             Assert.Equal(("1.0.0", 4), (uninstall.GetValue("DisplayVersion"), uninstall.GetValue("EstimatedSize")));
         }
 
@@ -136,7 +141,7 @@ namespace Lansato.Launcher.Tests.Installer
             WaitFor<InstallationCanceledEvent>();
             Assert.Empty(Events<InstallationCompletedEvent>());
             Assert.Empty(Events<InstallErrorEvent>());
-            Assert.False(File.Exists(Path.Combine(_folder, "Lansato", "4game2.0", "Runner.exe")));
+            Assert.Empty(Directory.GetFiles(_folder, "Runner.exe", SearchOption.AllDirectories));
         }
     }
 }

@@ -24,17 +24,17 @@ namespace Lansato.Launcher.Tests.Installer
 
         [Theory]
         [InlineData(false, " ", null, "/e|live|/l|ru-RU")]
-        [InlineData(true, "t 1", "say \"hi\"", "/e|live|/t|t 1|/f|say \"hi\"|/l|ru-RU|/g|lineage2-eu|/i|/opt/Games/Lineage 2")]
+        [InlineData(true, "t 1", "say \"hi\"", "/e|live|/t|t 1|/f|say \"hi\"|/l|ru-RU|/g|tanks-eu|/i|/opt/Games/Tanks Online")]
         public void LaunchStartsTheInstalledRunnerWithTheArgumentsOfTheConfig(bool isGame, string trackingId, string startPage, string expected)
         {
             // The runner stand-in, as the built binaries archive holds it, writes its arguments to args.txt beside itself.
             ZipFile.ExtractToDirectory(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "site", "launcher", "ru", "1.0.0", "binaries.zip"), _folder);
             var argsFile = Path.Combine(_folder, "args.txt");
             LocalizationHelper.CurrentCulture = new CultureInfo("ru-RU");
-            var config = new InstallationConfig { IsGameInstaller = isGame, GameKey = "lineage2-eu", TrackingId = trackingId, StartPage = startPage };
+            var config = new InstallationConfig { IsGameInstaller = isGame, GameKey = "tanks-eu", TrackingId = trackingId, StartPage = startPage };
 
             InstallerContainer.Build().Resolve<ILaunchApplicationService>()
-                .Launch(new LauncherRegistrationData { InstallationPath = _folder }, "/opt/Games/Lineage 2", config);
+                .Launch(new LauncherRegistrationData { InstallationPath = _folder }, "/opt/Games/Tanks Online", config);
 
             Assert.True(SpinWait.SpinUntil(() => File.Exists(argsFile) && new FileInfo(argsFile).Length > 0, TimeSpan.FromSeconds(20)));
             Assert.Equal(expected.Split('|'), File.ReadAllLines(argsFile));

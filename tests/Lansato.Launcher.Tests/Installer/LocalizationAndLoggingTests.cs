@@ -14,8 +14,8 @@ namespace Lansato.Launcher.Tests.Installer
     public sealed class LocalizationAndLoggingTests : RestoresLocalization
     {
         [Theory]
-        [InlineData("ru", null, "4game устанавливает и обновляет ваши игры.")]
-        [InlineData("ru", "en", "4game installs and updates your games.")]
+        [InlineData("ru", null, "Lansato устанавливает и обновляет ваши игры.")]
+        [InlineData("ru", "en", "Lansato installs and updates your games.")]
         public void LocalizeAnswersInTheLanguageOfTheRegionOrCulture(string region, string cultureName, string expected)
         {
             var provider = new ResourceLocalizationProvider();

@@ -21,7 +21,7 @@ namespace Lansato.Launcher.Tests.Shared
         public void BothListsAreDownloadedParsedAndLookedUp()
         {
             using var site = new TestSite();
-            File.WriteAllText(Path.Combine(site.Folder, "games.json"), "[{ 'key': 'lineage-eu', 'coverUrl': 'c.png', 'logoUrl': 'l.png' }]");
+            File.WriteAllText(Path.Combine(site.Folder, "games.json"), "[{ 'key': 'tanks-eu', 'coverUrl': 'c.png', 'logoUrl': 'l.png' }]");
             File.WriteAllText(Path.Combine(site.Folder, "singles.json"), "[{ 'key': 'solo-ru' }]");
             var addresses = new Addresses { Address = site.Url + "games.json", SinglesAddress = site.Url + "singles.json" };
 
@@ -31,9 +31,9 @@ namespace Lansato.Launcher.Tests.Shared
 
             Assert.Equal(2, games.Count);
             Assert.Null(games.GetGameConfig("unknown"));
-            Assert.False(games.GetGameConfig("lineage-eu").IsSingle);
-            Assert.Equal("c.png", games.GetGameCoverUrl("lineage-eu"));
-            Assert.Equal("l.png", games.GetGameLogoUrl("lineage-eu"));
+            Assert.False(games.GetGameConfig("tanks-eu").IsSingle);
+            Assert.Equal("c.png", games.GetGameCoverUrl("tanks-eu"));
+            Assert.Equal("l.png", games.GetGameLogoUrl("tanks-eu"));
             Assert.True(games.GetGameConfig("solo-ru").IsSingle);
         }
     }

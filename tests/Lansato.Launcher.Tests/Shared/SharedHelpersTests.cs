@@ -16,13 +16,13 @@ namespace Lansato.Launcher.Tests.Shared
         }
 
         [Theory]
-        [InlineData("/G", "lineage-eu")]
+        [InlineData("/G", "tanks-eu")]
         [InlineData("tcpport", "7000")]
         [InlineData("/f", null)]
         [InlineData("/x", null)]
         public void StartupParameterValueFollowsItsName(string name, string expected)
         {
-            var args = new[] { "/g", "lineage-eu", "tcpPort", "7000", "/f" };
+            var args = new[] { "/g", "tanks-eu", "tcpPort", "7000", "/f" };
             var parser = new StartupParametersParser();
             Assert.Equal(expected, parser.GetParameterValue(args, name));
             Assert.Equal(name != "/x", parser.ParameterExists(args, name));
@@ -39,9 +39,9 @@ namespace Lansato.Launcher.Tests.Shared
         }
 
         [Theory]
-        [InlineData("lineage-eu", "eu")]
+        [InlineData("tanks-eu", "eu")]
         [InlineData("a-b-ru", "ru")]
-        [InlineData("lineage", "")]
+        [InlineData("tanks", "")]
         [InlineData(" ", "")]
         [InlineData(null, "")]
         public void RegionIsThePartAfterTheLastDash(string gameKey, string expected)
