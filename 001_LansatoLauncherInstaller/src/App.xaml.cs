@@ -36,6 +36,11 @@ namespace Lansato.Launcher.Installer
 		/// appends its close handler later.
 		/// </summary>
 		private event EventHandler _loaded = (s, e) => { };
+		/// <summary>
+		/// Guards _loaded and _isShellCreated, which the main and splash threads both use.
+		/// </summary>
+		private readonly object _loadedLock = new object();
+		private bool _isShellCreated;
 		
 		protected override void OnStartup(StartupEventArgs e)
 		{
@@ -107,9 +112,13 @@ namespace Lansato.Launcher.Installer
 		protected override Window CreateShell()
 		{
 			var shell = Container.Resolve<MainShell>();
-			// Tells the splash thread to close once the shell exists; if the splash thread has not
-			// subscribed yet, the splash stays open.
-			_loaded?.Invoke(this, EventArgs.Empty);
+			// Tells the splash thread to close once the shell exists; a splash thread that has not
+			// subscribed yet sees _isShellCreated and closes the splash itself.
+			lock (_loadedLock)
+			{
+				_isShellCreated = true;
+				_loaded?.Invoke(this, EventArgs.Empty);
+			}
 			return shell;
 		}
 
@@ -121,11 +130,18 @@ namespace Lansato.Launcher.Installer
 		{
 			var splashWindow = new SplashWindow();
 			splashWindow.Closing += ClosingHandler;
-			_loaded += (s, e) =>
+			bool isShellCreated;
+			lock (_loadedLock)
 			{
-				splashWindow.Dispatcher.Invoke(() => splashWindow.Close());
-			};
+				isShellCreated = _isShellCreated;
+				_loaded += (s, e) =>
+				{
+					splashWindow.Dispatcher.Invoke(() => splashWindow.Close());
+				};
+			}
 			splashWindow.Show();
+			if (isShellCreated)
+				splashWindow.Close();
 			// Blocks this thread in a message loop until ClosingHandler calls InvokeShutdown.
 			Dispatcher.Run();
 		}

@@ -79,7 +79,7 @@ namespace Lansato.Launcher.Installer.Services
         /// </summary>
         private IInstallationConfig Get()
         {
-            var baseConfig = new InstallationConfig
+            InstallationConfig CreateDefaults() => new InstallationConfig
             {
                 GameCoverUrl =
                     "pack://application:,,,/Lansato.Launcher.Installer;component/Resources/main.png",
@@ -102,6 +102,7 @@ namespace Lansato.Launcher.Installer.Services
                 Origin = _installerConfiguration.Origin,
                 StartPage = AddFromInstallerQueryParameterForTracking(_installerConfiguration.StartPage)
             };
+            var baseConfig = CreateDefaults();
 
             if (ConfigurationHelper.IsGameKeyOfGame(_installerConfiguration.GameKey))
             {
@@ -146,6 +147,7 @@ namespace Lansato.Launcher.Installer.Services
                 catch (Exception exc)
                 {
                     _logger.Error(exc, $"Error while setting game installer configuration");
+                    baseConfig = CreateDefaults();
                 }
             }
 

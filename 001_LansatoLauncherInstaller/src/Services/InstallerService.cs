@@ -162,10 +162,16 @@ namespace Lansato.Launcher.Installer.Services
                     Localize.It("Dialog.AlreadyStarted.Message"),
                     view =>
                     {
+                        // A dialog the user has already answered is left alone when the launcher
+                        // exits later.
+                        var isClosed = false;
+                        view.Closed += (s, e) => isClosed = true;
                         processWaiter.ContinueWith(t =>
                         {
                             view.Dispatcher.Invoke(() =>
                             {
+                                if (isClosed)
+                                    return;
                                 view.DialogResult = t.IsCompleted;
                                 view.Close();
                             });

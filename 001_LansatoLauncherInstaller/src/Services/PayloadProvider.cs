@@ -51,7 +51,7 @@ namespace Lansato.Launcher.Installer.Services
                 filestream.Read(data, 0, _dataSize);
                 int zeroIndex = 0;
 
-                for (; data[zeroIndex] > 0 && zeroIndex < _dataSize; zeroIndex++) ;
+                for (; zeroIndex < _dataSize && data[zeroIndex] > 0; zeroIndex++) ;
 
                 // A block that is empty or does not start with '{' is treated as having no config
                 // and gives null.
@@ -62,7 +62,7 @@ namespace Lansato.Launcher.Installer.Services
                 }
 
                 // Keeps the terminating zero byte too, so the returned string ends with a NUL
-                // character.
+                // character, unless the config fills the whole block.
                 data = data.Take(zeroIndex + 1).ToArray();
                 return Encoding.UTF8.GetString(data);
             }

@@ -265,11 +265,14 @@ namespace Lansato.Launcher.Installer.ViewModels
                     {
                         var cover = new BitmapImage();
                         cover.BeginInit();
-                        // The theme can only be read once the pixels have arrived, so it is
-                        // computed in DownloadCompleted rather than right after EndInit.
+                        // The theme can only be read once the pixels have arrived: a download
+                        // computes it in DownloadCompleted, while a resource or local file is
+                        // already loaded after EndInit and raises no such event.
                         cover.DownloadCompleted += (e, l) => SetInfoTheme(cover);
                         cover.UriSource = new Uri(url);
                         cover.EndInit();
+                        if (!cover.IsDownloading)
+                            SetInfoTheme(cover);
                         // Keeps the bitmap referenced up to this point so it is not collected
                         // before it is handed to the download.
                         GC.KeepAlive(cover);

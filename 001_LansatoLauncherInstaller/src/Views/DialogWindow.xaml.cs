@@ -1,3 +1,4 @@
+using System;
 using System.Windows;
 using Lansato.Launcher.Installer.Framework.Interfaces;
 using Lansato.Launcher.Installer.ViewModels;
@@ -18,9 +19,13 @@ namespace Lansato.Launcher.Installer.Views
 
 		private void OkClick(object sender, RoutedEventArgs e)
 		{
-			// Setting DialogResult also closes a window opened with ShowDialog; Close covers the
-			// case where it was shown modelessly.
-			DialogResult = true;
+			// Setting DialogResult also closes a window opened with ShowDialog; a window shown
+			// modelessly has no result to set, refuses it, and is closed by Close.
+			try
+			{
+				DialogResult = true;
+			}
+			catch (InvalidOperationException) { }
 			Close();
 		}
 	}
