@@ -46,9 +46,9 @@ namespace Lansato.Launcher.Installer
 		{
 			// The localization provider must be set before any XAML that uses localized strings is
 			// created.
-			var promoLocalizationProvider = new ResourceLocalizationProvider();
-			promoLocalizationProvider.LoadFromApplicationResources();
-			LocalizeDictionary.SetDefaultProvider(null, promoLocalizationProvider);
+			var localizationProvider = new ResourceLocalizationProvider();
+			localizationProvider.LoadFromApplicationResources();
+			LocalizeDictionary.SetDefaultProvider(null, localizationProvider);
 
 			AppDomain.CurrentDomain.UnhandledException += AppDomainUnhandledException;
 			TaskScheduler.UnobservedTaskException += TaskSchedulerUnobservedTaskException;
@@ -126,7 +126,7 @@ namespace Lansato.Launcher.Installer
 		/// Runs on its own dispatcher so the splash keeps animating while the main thread builds
 		/// the container and shell.
 		/// </summary>
-		private void ThreadStartingSplashScreen(object viewModel)
+		private void ThreadStartingSplashScreen(object state)
 		{
 			var splashWindow = new SplashWindow();
 			splashWindow.Closing += ClosingHandler;
@@ -152,10 +152,10 @@ namespace Lansato.Launcher.Installer
 		/// </summary>
 		private void ClosingHandler(object sender, System.ComponentModel.CancelEventArgs e)
 		{
-			var navWindow = sender as Window;
-			if (navWindow == null)
+			var splashWindow = sender as Window;
+			if (splashWindow == null)
 				return;
-			navWindow.Closing -= ClosingHandler;
+			splashWindow.Closing -= ClosingHandler;
 			e.Cancel = true;
 			var animation = new System.Windows.Media.Animation.DoubleAnimation(0,
 				(Duration)TimeSpan.FromSeconds(0.5));
@@ -164,10 +164,10 @@ namespace Lansato.Launcher.Installer
 			{
 				// Hands focus to the main window on the UI thread once the splash fades.
 				this.Gui(() => Application.Current.MainWindow.Activate());
-				navWindow.Close();
-				navWindow.Dispatcher.InvokeShutdown();
+				splashWindow.Close();
+				splashWindow.Dispatcher.InvokeShutdown();
 			};
-			navWindow.BeginAnimation(UIElement.OpacityProperty, animation);
+			splashWindow.BeginAnimation(UIElement.OpacityProperty, animation);
 
 		}
 

@@ -57,24 +57,24 @@ namespace Lansato.Launcher.Installer.Controls
         /// </summary>
         private void AnimateWindowWidth(Window window, double? destWidth = null)
         {
-            double newWidht;
+            double newWidth;
             if (destWidth == null)
             {
                 // ActualWidth is read while the window sizes itself to content. Manual is then
                 // restored so later content changes do not keep resizing it.
                 window.SizeToContent = SizeToContent.Width;
-                newWidht = window.ActualWidth;
+                newWidth = window.ActualWidth;
                 window.SizeToContent = SizeToContent.Manual;
             }
             else
             {
-                newWidht = destWidth.Value;
+                newWidth = destWidth.Value;
                 // SizeToContent overrides an explicit Width, so Manual must be set before
                 // assigning the width.
                 window.SizeToContent = SizeToContent.Manual;
             }
 
-            window.Width = newWidht;
+            window.Width = newWidth;
         }
     }
 }

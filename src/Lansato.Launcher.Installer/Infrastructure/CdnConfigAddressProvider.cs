@@ -12,10 +12,10 @@ namespace Lansato.Launcher.Installer.Infrastructure
         /// Both addresses are copied once here, so later changes to the configuration object are
         /// not seen.
         /// </summary>
-        public CdnConfigAddressProvider(InstallerConfiguration configurationProvider)
+        public CdnConfigAddressProvider(InstallerConfiguration installerConfiguration)
         {
-            Address = configurationProvider.GamesConfigUrl;
-            SinglesAddress = configurationProvider.SingleGamesConfigUrl;
+            Address = installerConfiguration.GamesConfigUrl;
+            SinglesAddress = installerConfiguration.SingleGamesConfigUrl;
         }
     }
 }

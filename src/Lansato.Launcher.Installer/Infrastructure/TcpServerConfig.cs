@@ -14,9 +14,9 @@ namespace Lansato.Launcher.Installer.Infrastructure
             TcpPort = port;
         }
 
-        public TcpServerConfig(Services.InstallerConfiguration configurationProvider)
+        public TcpServerConfig(Services.InstallerConfiguration installerConfiguration)
         {
-            TcpPort = configurationProvider.TcpPort;
+            TcpPort = installerConfiguration.TcpPort;
         }
     }
 }

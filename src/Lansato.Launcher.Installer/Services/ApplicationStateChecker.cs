@@ -19,16 +19,16 @@ namespace Lansato.Launcher.Installer.Services
         #region Private Fields
 
         private readonly NoInternetViewModel _noInternetViewModel;
-        private readonly SomethingGoWrongViewModel _somthingGoWrongViewModel;
+        private readonly SomethingGoWrongViewModel _somethingGoWrongViewModel;
 
         #endregion
 
 
         #region Constructors
 
-        public ApplicationStateChecker(NoInternetViewModel noInternetViewModel, SomethingGoWrongViewModel somthingGoWrongViewModel)
+        public ApplicationStateChecker(NoInternetViewModel noInternetViewModel, SomethingGoWrongViewModel somethingGoWrongViewModel)
         {
-            _somthingGoWrongViewModel = somthingGoWrongViewModel ?? throw new ArgumentNullException(nameof(somthingGoWrongViewModel));
+            _somethingGoWrongViewModel = somethingGoWrongViewModel ?? throw new ArgumentNullException(nameof(somethingGoWrongViewModel));
             _noInternetViewModel = noInternetViewModel ?? throw new ArgumentNullException(nameof(noInternetViewModel));
         }
 
@@ -45,7 +45,7 @@ namespace Lansato.Launcher.Installer.Services
             // Check exceptions
             MessageBus.Current.ListenIncludeLatest<ExceptionEvent>()
                 .Where(v => v != null)
-                .Select(v => ApplicationStateEvent.Error(_somthingGoWrongViewModel))
+                .Select(v => ApplicationStateEvent.Error(_somethingGoWrongViewModel))
                 .Subscribe(e => MessageBus.Current.SendMessage(e));
 
             // Check internet

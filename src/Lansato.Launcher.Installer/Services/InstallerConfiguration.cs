@@ -30,7 +30,7 @@ namespace Lansato.Launcher.Installer.Services
         private readonly Dictionary<string, string> _availableRegionsWithDefaultLangs =
             new Dictionary<string, string> { { "ru", "ru" },{ "eu", "en" },{ "br", "pt" },{ "la", "pt" } };
 
-        private const string _region = "{region}";
+        private const string _regionPlaceholder = "{region}";
 
         private const string _ru = "ru";
         
@@ -131,10 +131,10 @@ namespace Lansato.Launcher.Installer.Services
                 CultureName.Contains("pl") ? "pl" : _ru;
 
             // The launcher host has only ru and eu variants, so br and la are served by eu.
-            LauncherHostingRoot = LauncherHostingRoot.Replace(_region, Region == _ru ? _ru : "eu");
+            LauncherHostingRoot = LauncherHostingRoot.Replace(_regionPlaceholder, Region == _ru ? _ru : "eu");
 
             // LicenseUrl stays null if not configured, which makes the license URL builder throw.
-            LicenseUrl = GetWithArgsFirst("licenseUrl")?.Replace(_region, Region).Replace("{lang}", cultureName);
+            LicenseUrl = GetWithArgsFirst("licenseUrl")?.Replace(_regionPlaceholder, Region).Replace("{lang}", cultureName);
 
             IsSilentMode = SilentModeHelper.IsStartedInSilentMode(commandLineArgsProvider.GetCommandLineArgs());
         }

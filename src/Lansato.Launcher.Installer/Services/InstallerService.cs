@@ -33,7 +33,7 @@ namespace Lansato.Launcher.Installer.Services
     public class InstallerService : IInstallerService
     {
         private readonly InstallerConfiguration _configuration;
-        private readonly LauncherBinaryUpdater _laucnherUpdater;
+        private readonly LauncherBinaryUpdater _launcherUpdater;
         private readonly IInternetConnectionReactiveChecker _internetConnectionReactiveChecker;
         private readonly ILauncherStructureProvider _launcherStructureProvider;
         private readonly ILauncherInSystemRegistrator _launcherInSystemRegistrator;
@@ -46,7 +46,7 @@ namespace Lansato.Launcher.Installer.Services
         private LauncherRegistrationData _launcherRegistrationInfo;
 
         public InstallerService(InstallerConfiguration configuration,
-            LauncherBinaryUpdater laucnherUpdater, 
+            LauncherBinaryUpdater launcherUpdater, 
             IInternetConnectionReactiveChecker internetConnectionReactiveChecker,
             ILauncherStructureProvider launcherStructureProvider,
             ILauncherInSystemRegistrator launcherInSystemRegistrator,
@@ -56,7 +56,7 @@ namespace Lansato.Launcher.Installer.Services
         {
             _logger = loggerFactory.GetCurrentClassLogger<InstallerService>();
             _configuration = configuration;
-            _laucnherUpdater = laucnherUpdater;
+            _launcherUpdater = launcherUpdater;
             _internetConnectionReactiveChecker = internetConnectionReactiveChecker;
             _launcherStructureProvider = launcherStructureProvider;
             _launcherInSystemRegistrator = launcherInSystemRegistrator;
@@ -64,8 +64,8 @@ namespace Lansato.Launcher.Installer.Services
             _dialogService = dialogService;
             // Subscribed once for the life of the service; every later update run reports through
             // these same handlers, which read the fields set by the latest StartAsync.
-            _laucnherUpdater.UpdateCompleted += InstallCompleted;
-            _laucnherUpdater.UpdateProgressReceived += InstallProgressReceived;
+            _launcherUpdater.UpdateCompleted += InstallCompleted;
+            _launcherUpdater.UpdateProgressReceived += InstallProgressReceived;
         }
 
         public async Task StartAsync(bool createShortcut, string selectedGameFolder, bool launchAfterInstall = true)
@@ -136,7 +136,7 @@ namespace Lansato.Launcher.Installer.Services
                 var launcherSourceFileUrl = Path.Combine(launcherVersionUrl);
                 // Not awaited: completion and failure arrive later through InstallCompleted, so
                 // the catch below only sees failures in resolving the version.
-                _laucnherUpdater.UpdateAsync(binaryFolder, launcherSourceFileUrl);  
+                _launcherUpdater.UpdateAsync(binaryFolder, launcherSourceFileUrl);  
                 SetInfo(Localize.It("Install.Start"));
             }
             catch (Exception ex)
@@ -187,7 +187,7 @@ namespace Lansato.Launcher.Installer.Services
         public void Stop()
         {
             SetInfo(Localize.It("Install.Cancel"));
-            _laucnherUpdater.CancelUpdate();
+            _launcherUpdater.CancelUpdate();
         }
 
         private string GetVersionUrl(LauncherVersionInfo versionInfo)
@@ -308,7 +308,7 @@ namespace Lansato.Launcher.Installer.Services
                 // The runner ships inside the downloaded binaries under another file name and is
                 // copied out to the runner path used by the uninstall command and shortcut.
                 var runnerFromUpdateFullPath = Path.Combine(_launcherStructureProvider.GetBinaryFolderPath(), _launcherStructureProvider.GetRunnerFromUpdateExeFileName());
-                _laucnherUpdater.ExtractRunner(runnerFromUpdateFullPath, _launcherStructureProvider.GetRunnerExeFilePath());
+                _launcherUpdater.ExtractRunner(runnerFromUpdateFullPath, _launcherStructureProvider.GetRunnerExeFilePath());
             }
             catch (Exception exception)
             {

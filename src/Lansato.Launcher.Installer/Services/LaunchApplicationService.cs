@@ -23,7 +23,7 @@ namespace Lansato.Launcher.Installer.Services
         {
             _launcherStructureProvider.BaseDirectory = launcherRegistrationData.InstallationPath;
             var exeFilePath = _launcherStructureProvider.GetRunnerExeFilePath();
-            var argsString = CreateArgsStringAsync(gameInstallationFolder, config);
+            var argsString = CreateArgsString(gameInstallationFolder, config);
 
             var info = new ProcessStartInfo
                        {
@@ -38,31 +38,31 @@ namespace Lansato.Launcher.Installer.Services
         /// Builds the runner's command line; each switch ends with a space so the next one can be
         /// appended directly.
         /// </summary>
-        private string CreateArgsStringAsync(string gameInstallationFolder, IInstallationConfig config)
+        private string CreateArgsString(string gameInstallationFolder, IInstallationConfig config)
         {
-            var envСommand = "/e " + _installerConfiguration.DefaultEnvironment + " ";
+            var args = "/e " + _installerConfiguration.DefaultEnvironment + " ";
 
             if (!string.IsNullOrWhiteSpace(config.TrackingId))
             {
-                envСommand += "/t " + QuoteArgument(config.TrackingId) + " ";
+                args += "/t " + QuoteArgument(config.TrackingId) + " ";
             }
 
             if (!string.IsNullOrWhiteSpace(config.StartPage))
             {
-                envСommand += "/f " + QuoteArgument(config.StartPage) + " ";
+                args += "/f " + QuoteArgument(config.StartPage) + " ";
             }
 
             if (!string.IsNullOrWhiteSpace(LocalizationHelper.CurrentCulture.Name))
             {
-                envСommand += "/l " + LocalizationHelper.CurrentCulture.Name + " ";
+                args += "/l " + LocalizationHelper.CurrentCulture.Name + " ";
             }
 
             if (config.IsGameInstaller)
             {
-                return envСommand + "/g " + QuoteArgument(config.GameKey) + " /i " + QuoteArgument(gameInstallationFolder);
+                return args + "/g " + QuoteArgument(config.GameKey) + " /i " + QuoteArgument(gameInstallationFolder);
             }
 
-            return envСommand;
+            return args;
         }
 
         /// <summary>

@@ -32,9 +32,9 @@ namespace Lansato.Launcher.Installer.Services
         private readonly NLog.ILogger _logger;
         private const int _dataSize = 512;   // equal to max posible data length 
 
-        public PayloadProvider(ILoggerFactory loggerFactor)
+        public PayloadProvider(ILoggerFactory loggerFactory)
         {
-            _logger = loggerFactor.GetCurrentClassLogger<InstallerConfiguration>();
+            _logger = loggerFactory.GetCurrentClassLogger<InstallerConfiguration>();
         }
 
         public string GetPayload()

@@ -121,10 +121,10 @@ namespace Lansato.Launcher.Installer.ViewModels
         public ReactiveCommand<Unit, Unit> SelectFolderCommand { get; }
         public ReactiveCommand<Unit, Unit> SetupCommand { get; }
 
-        public GameSetupViewModel(IInstallerService installerService, InstallerConfiguration installationConfig, IInstallationConfigProvider configProvider, ILauncherInSystemRegistrator launcherInSystemRegistrator)
+        public GameSetupViewModel(IInstallerService installerService, InstallerConfiguration installerConfiguration, IInstallationConfigProvider configProvider, ILauncherInSystemRegistrator launcherInSystemRegistrator)
         {
             // A missing configuration fails at construction rather than later when Region is read.
-            Region = installationConfig?.Region ?? throw new ArgumentNullException("region");
+            Region = installerConfiguration?.Region ?? throw new ArgumentNullException("region");
 
             _installerService = installerService;
 

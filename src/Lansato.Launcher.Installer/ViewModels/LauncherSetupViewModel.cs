@@ -57,10 +57,10 @@ namespace Lansato.Launcher.Installer.ViewModels
 
         public ReactiveCommand<Unit, Unit> SetupCommand { get; }
 
-        public LauncherSetupViewModel(IInstallerService installerService, InstallerConfiguration installationConfig, IInstallationConfigProvider configProvider)
+        public LauncherSetupViewModel(IInstallerService installerService, InstallerConfiguration installerConfiguration, IInstallationConfigProvider configProvider)
         {
             // A missing configuration fails at construction rather than later when Region is read.
-            Region = installationConfig?.Region ?? throw new ArgumentNullException("region");
+            Region = installerConfiguration?.Region ?? throw new ArgumentNullException("region");
 
             _installerService = installerService;
 

@@ -23,7 +23,7 @@ namespace Lansato.Launcher.Installer.ViewModels
     public class MainViewModel : ReactiveObject
     {
         private readonly ISetupViewModelFactory _setupViewModelFactory;
-        private readonly IInstallationConfigProvider _gameInstallationConfigProvider;
+        private readonly IInstallationConfigProvider _installationConfigProvider;
 
         private InstallationState _state;
         private IStateViewModel _currentViewModel;
@@ -114,7 +114,7 @@ namespace Lansato.Launcher.Installer.ViewModels
             LoadingViewModel loadingViewModel,
             ISetupViewModelFactory setupViewModelFactory,
             ILaunchApplicationService launchApplicationService,
-            IInstallationConfigProvider gamesInstallConfigProvider,
+            IInstallationConfigProvider installationConfigProvider,
             ILocalizationService localizationService,
             IDialogService dialogService)
         {
@@ -123,8 +123,8 @@ namespace Lansato.Launcher.Installer.ViewModels
             _previousState = new ApplicationState {State = InstallationState.Loading};
             localizationService.UpdateLanguageByRegion(installerConfiguration.Region, installerConfiguration.CultureName);
             _setupViewModelFactory = setupViewModelFactory;
-            _gameInstallationConfigProvider =
-                gamesInstallConfigProvider ?? throw new ArgumentNullException(nameof(gamesInstallConfigProvider));
+            _installationConfigProvider =
+                installationConfigProvider ?? throw new ArgumentNullException(nameof(installationConfigProvider));
 
             MessageBus.Current
                 .Listen<InstallationStartedEvent>()
@@ -170,7 +170,7 @@ namespace Lansato.Launcher.Installer.ViewModels
                 {
                     if (v.LaunchAfterInstall)
                     {
-                        var config = await _gameInstallationConfigProvider.GetAsync();
+                        var config = await _installationConfigProvider.GetAsync();
                         launchApplicationService.Launch(v.LauncherRegistrationData, v.GameInstallationFolder,
                             config);
                     }
@@ -268,7 +268,7 @@ namespace Lansato.Launcher.Installer.ViewModels
                         // The theme can only be read once the pixels have arrived: a download
                         // computes it in DownloadCompleted, while a resource or local file is
                         // already loaded after EndInit and raises no such event.
-                        cover.DownloadCompleted += (e, l) => SetInfoTheme(cover);
+                        cover.DownloadCompleted += (s, e) => SetInfoTheme(cover);
                         cover.UriSource = new Uri(url);
                         cover.EndInit();
                         if (!cover.IsDownloading)
@@ -330,8 +330,8 @@ namespace Lansato.Launcher.Installer.ViewModels
         {
             // The first load reads the config, and every later load forces a refresh.
             var config = _firstTimeLoaded
-                ? await _gameInstallationConfigProvider.GetAsync()
-                : await _gameInstallationConfigProvider.RefreshAsync();
+                ? await _installationConfigProvider.GetAsync()
+                : await _installationConfigProvider.RefreshAsync();
 
             // Must be created before State becomes Setup, because the State subscription shows
             // _setupViewModel.
@@ -354,21 +354,21 @@ namespace Lansato.Launcher.Installer.ViewModels
         private void SetInfoTheme(BitmapImage cover)
         {
             // Sample rows 0-100 for the icon area and the lower half of the image for the info
-            // area; a 300 px tall cover gives starts = 150, so rows 150-300.
+            // area; a 300 px tall cover gives infoStart = 150, so rows 150-300.
             var adapter = new BitmapAdapter(cover);
             // 0-100 px вверху, высотой 100 px, для icon4game
-            var starts = (int)Math.Max(0, adapter.Height * 0.5);
-            var iPoints = adapter.Rect(0, 100);
-            var iAverage = iPoints.Average(v => v.Color.GetLuminance());
+            var infoStart = (int)Math.Max(0, adapter.Height * 0.5);
+            var iconPoints = adapter.Rect(0, 100);
+            var iconAverage = iconPoints.Average(v => v.Color.GetLuminance());
             // bottom 50%
-            var iiPoints = adapter.Rect(starts, adapter.Height);
-            var iiAverage = iiPoints.Average(v => v.Color.GetLuminance());
+            var infoPoints = adapter.Rect(infoStart, adapter.Height);
+            var infoAverage = infoPoints.Average(v => v.Color.GetLuminance());
             // Average luminance under 240 is treated as dark enough for light text; only a
             // near-white top band switches to dark text.
-            Icon4GameTheme = iAverage < 240 ? Theme.Light : Theme.Dark;
+            Icon4GameTheme = iconAverage < 240 ? Theme.Light : Theme.Dark;
             // The info area uses a lower cutoff of 160, so a mid-grey bottom half already gets
             // dark text.
-            InfoTheme = iiAverage < 160 ? Theme.Light : Theme.Dark;
+            InfoTheme = infoAverage < 160 ? Theme.Light : Theme.Dark;
         }
     }
 }

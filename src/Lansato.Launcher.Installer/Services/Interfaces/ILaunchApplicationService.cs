@@ -9,6 +9,6 @@ namespace Lansato.Launcher.Installer.Services.Interfaces
         /// Takes the same registration data and folder that InstallationCompletedEvent carries,
         /// plus the config.
         /// </summary>
-        void Launch(LauncherRegistrationData launcherRegistrationData, string gameInstallationFold, IInstallationConfig config);
+        void Launch(LauncherRegistrationData launcherRegistrationData, string gameInstallationFolder, IInstallationConfig config);
     }
 }
