@@ -158,7 +158,7 @@ namespace Lansato.Launcher.Installer
 			splashWindow.Closing -= ClosingHandler;
 			e.Cancel = true;
 			var animation = new System.Windows.Media.Animation.DoubleAnimation(0,
-				(Duration)TimeSpan.FromSeconds(0.5));
+				TimeSpan.FromSeconds(0.5));
 
 			animation.Completed += (s, _) =>
 			{
@@ -223,8 +223,7 @@ namespace Lansato.Launcher.Installer
 
 			try
 			{
-				var ev = new ExceptionEvent(exception);
-				MessageBus.Current.SendMessage(ev);
+				MessageBus.Current.SendMessage(new ExceptionEvent(exception));
 			}
 			catch { }
 		}
@@ -235,7 +234,7 @@ namespace Lansato.Launcher.Installer
 				String.Concat(@"Software\Microsoft\Internet Explorer\Main\FeatureControl\", feature),
 				Microsoft.Win32.RegistryKeyPermissionCheck.ReadWriteSubTree))
 			{
-				key.SetValue(appName, (UInt32)value, Microsoft.Win32.RegistryValueKind.DWord);
+				key.SetValue(appName, value, Microsoft.Win32.RegistryValueKind.DWord);
 			}
 		}
 

@@ -18,8 +18,8 @@ namespace Lansato.Launcher.Installer
 		public void OnInitialized(IContainerProvider containerProvider)
 		{
 			// Region names must match the RegionName values in MainShell.xaml.
-			_regionManager.RegisterViewWithRegion("infocontent", () => containerProvider.Resolve<InfoContentView>());
-			_regionManager.RegisterViewWithRegion("maincontent", () => containerProvider.Resolve<MainContentView>());
+			_regionManager.RegisterViewWithRegion(RegionNames.InfoContent, () => containerProvider.Resolve<InfoContentView>());
+			_regionManager.RegisterViewWithRegion(RegionNames.MainContent, () => containerProvider.Resolve<MainContentView>());
 		}
 	}
 }

@@ -17,8 +17,7 @@ namespace Lansato.Launcher.Installer.Converters
                 return FalseValue;
             }
 
-            var val = (bool)value;
-            if(!val)
+            if(!(bool)value)
             {
                 return FalseValue;
             }

@@ -55,7 +55,7 @@ namespace Lansato.Launcher.Installer.Services
             Configuration = _configuration;
 
             // Lazy load: nothing is built until the first GetAsync or RefreshAsync.
-            _loader = new Framework.AsyncLazy<IInstallationConfig>(() => Task.Run((Func<IInstallationConfig>)Get));
+            _loader = new Framework.AsyncLazy<IInstallationConfig>(() => Task.Run(Get));
         }
 
         #endregion
@@ -68,7 +68,7 @@ namespace Lansato.Launcher.Installer.Services
         /// </summary>
         public Task<IInstallationConfig> RefreshAsync()
         {
-            _loader = new Framework.AsyncLazy<IInstallationConfig>(() => Task.Run((Func<IInstallationConfig>)Get));
+            _loader = new Framework.AsyncLazy<IInstallationConfig>(() => Task.Run(Get));
             return _loader.Value;
         }
         public Task<IInstallationConfig> GetAsync() => _loader.Value;
@@ -97,7 +97,7 @@ namespace Lansato.Launcher.Installer.Services
                     _installerConfiguration.GameKey + "?isEmbedded=1",
                 LauncherLicenseUrl =
                     GetLicenseUrlOrDefault(_installerConfiguration.LicenseUrl,
-                        "forgame" + "-" + _installerConfiguration.Region) + "?isEmbedded=1",
+                        "forgame-" + _installerConfiguration.Region) + "?isEmbedded=1",
                 TrackingId = _installerConfiguration.TrackingId,
                 Origin = _installerConfiguration.Origin,
                 StartPage = AddFromInstallerQueryParameterForTracking(_installerConfiguration.StartPage)
@@ -146,7 +146,7 @@ namespace Lansato.Launcher.Installer.Services
                 }
                 catch (Exception exc)
                 {
-                    _logger.Error(exc, $"Error while setting game installer configuration");
+                    _logger.Error(exc, "Error while setting game installer configuration");
                     baseConfig = CreateDefaults();
                 }
             }

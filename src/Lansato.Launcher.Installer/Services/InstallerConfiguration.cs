@@ -83,7 +83,7 @@ namespace Lansato.Launcher.Installer.Services
 
             // The installer cannot start without a numeric tcpPort.
             if (!int.TryParse(GetWithArgsFirst("tcpPort"), out int port))
-                throw new Exception($"Please specify tcpPort");
+                throw new Exception("Please specify tcpPort");
             else
                 TcpPort = port;
 

@@ -103,11 +103,10 @@ namespace Lansato.Launcher.Installer.Services
 
             var displayName = "4game";
             var runnerPath = _launcherStructureProvider.GetRunnerExeFilePath();
-            var runnerPath2 = _launcherStructureProvider.GetRunnerExeFilePath();
             // The uninstall command runs the runner's own uninstall first and deletes the install
             // folder only if that succeeds, because of the && between them.
             var command = "\"C:\\Windows\\System32\\cmd.exe\" /c " +
-                          $" \"  \"{runnerPath2.EscapeCmdInQuotesPart()}\" uninstall && rd /s/q \"{installPath}\" \" ";
+                          $" \"  \"{runnerPath.EscapeCmdInQuotesPart()}\" uninstall && rd /s/q \"{installPath}\" \" ";
             _launcherRegistrationInfo = new LauncherRegistrationData
             {
                 InstallationPath = installPath,
@@ -116,8 +115,8 @@ namespace Lansato.Launcher.Installer.Services
                 IconPath = runnerPath,
                 Name = displayName,
                 Key = launcherKey,
-                IconTarget = runnerPath2,
-                RunnerPath = runnerPath2,
+                IconTarget = runnerPath,
+                RunnerPath = runnerPath,
                 UrlSchemeName = "forgame",
                 LastGamesInstallPath = !string.IsNullOrWhiteSpace(selectedGameFolder) ? Path.GetDirectoryName(selectedGameFolder) : null,
                 LauncherRegion = _configuration.Region,
@@ -133,10 +132,9 @@ namespace Lansato.Launcher.Installer.Services
                 // 2097152 bytes.
                 _launcherRegistrationInfo.SizeBytes = versionReleaseInfo.SizeKilobytes * 1024 ?? 0;
                 var launcherVersionUrl = GetVersionUrl(versionInfo);
-                var launcherSourceFileUrl = Path.Combine(launcherVersionUrl);
                 // Not awaited: completion and failure arrive later through InstallCompleted, so
                 // the catch below only sees failures in resolving the version.
-                _launcherUpdater.UpdateAsync(binaryFolder, launcherSourceFileUrl);  
+                _launcherUpdater.UpdateAsync(binaryFolder, launcherVersionUrl);  
                 SetInfo(Localize.It("Install.Start"));
             }
             catch (Exception ex)
@@ -260,8 +258,7 @@ namespace Lansato.Launcher.Installer.Services
 
             try
             {
-                var versionReleaseInfo = JsonConvert.DeserializeObject<LauncherVersionReleaseInfo>(configurationString);
-                return versionReleaseInfo;
+                return JsonConvert.DeserializeObject<LauncherVersionReleaseInfo>(configurationString);
             }
             catch (Exception ex)
             {

@@ -61,8 +61,7 @@ namespace Lansato.Launcher.Installer.Services
         {
             // Sent on Start rather than in the constructor, so it fires only once the caller is
             // ready for tracking.
-            var TrackingEvent = new TrackingEvent(new InstallerLaunchedUserEvent());
-            MessageBus.Current.SendMessage(TrackingEvent);
+            MessageBus.Current.SendMessage(new TrackingEvent(new InstallerLaunchedUserEvent()));
         }
     }
 }
