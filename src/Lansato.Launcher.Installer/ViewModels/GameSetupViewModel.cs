@@ -178,7 +178,7 @@ namespace Lansato.Launcher.Installer.ViewModels
                 return null;
             });
 
-            var isNoSpaceWarning = this.WhenAnyValue(v => v.IsFreeSpaceLow).Select(v => !v);
+            var isFreeSpaceEnough = this.WhenAnyValue(v => v.IsFreeSpaceLow).Select(v => !v);
 
             var isPathValid = this.WhenAnyValue(v => v.SelectedGameFolder, folder => FileSystemHelper.IsValidPath(folder, false));
 
@@ -187,7 +187,7 @@ namespace Lansato.Launcher.Installer.ViewModels
 
             // Setup is enabled only when all three conditions hold. CombineLatest emits nothing
             // until each source has produced a value.
-            var isSetupEnable = Observable.CombineLatest(new[] { isAcceptLicense, isPathValid, isNoSpaceWarning })
+            var isSetupEnable = Observable.CombineLatest(new[] { isAcceptLicense, isPathValid, isFreeSpaceEnough })
                 .Select(v => v.All(u => u));
 
             this.SetupCommand = ReactiveCommand.CreateFromTask(this.Setup, isSetupEnable);
